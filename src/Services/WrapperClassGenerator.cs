@@ -205,8 +205,8 @@ namespace VmWrapperExpress.Services {
       }
 
       /// <summary>
-      /// For domain types the type name gets a VM suffix. Example: "OrderDM" has 3 characters
-      /// removed from the end, leaving "Orde", which then becomes "OrdeVM".
+      /// For domain types the type name gets a VM suffix in place of any DM suffix. Example:
+      /// "OrderDM" becomes "OrderVM", and "Order" becomes "OrderVM".
       /// </summary>
       private static string GetViewModelPropertyType(PropertySpecDM propertyDM) {
          var viewModelProperty = propertyDM.IsCollection ? propertyDM.FriendlyElementType : propertyDM.FriendlyType;
@@ -214,7 +214,7 @@ namespace VmWrapperExpress.Services {
             if (viewModelProperty.EndsWith("DM")) {
                // I know this is hacky, but for now I don't want to have to pass in the class 
                //  instance everywhere just to retrieve class type.
-               var charactersToTrim = viewModelProperty.Length - 3;
+               var charactersToTrim = viewModelProperty.Length - 2;
                viewModelProperty = viewModelProperty.Remove(charactersToTrim);
             }
             viewModelProperty = string.Format("{0}VM", viewModelProperty);
