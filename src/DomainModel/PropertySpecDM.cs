@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace VmWrapperExpress.DomainModel {
    /// <summary>
@@ -113,8 +115,9 @@ namespace VmWrapperExpress.DomainModel {
          FullType = propertyInfo.PropertyType.ToString();
          FriendlyType = GetFriendlyType(FullType);
          // Tested on FriendlyType, which has already been rewritten to the '<' form, so the "<"
-         // branch of GetIsCollection is the one that matches.
-         IsCollection = GetIsCollection(FriendlyType);
+         // branch of GetIsCollection is the one that matches. A single-argument generic that is
+         // not enumerable, such as Nullable`1, is not a collection.
+         IsCollection = GetIsCollection(FriendlyType) && typeof(IEnumerable).IsAssignableFrom(propertyInfo.PropertyType);
          IsSelected = false;
 
          if (!IsCollection) {
@@ -150,12 +153,12 @@ namespace VmWrapperExpress.DomainModel {
       }
 
       /// <summary>
-      /// Keeps the text after the last dot, e.g. "System.String" becomes "String".
+      /// Drops the namespace of each type name, e.g. "System.String" becomes "String" and
+      /// "System.Collections.Generic.Dictionary`2[System.String,System.Int32]" becomes
+      /// "Dictionary`2[String,Int32]".
       /// </summary>
       private string StripNamespace(string propertyType) {
-         var splitChars = new char[] { '.' };
-         var typeParts = propertyType.Split(splitChars);
-         var typeNoNamespace = typeParts[typeParts.Length - 1];
+         var typeNoNamespace = Regex.Replace(propertyType, @"\w+\.", string.Empty);
 
          return typeNoNamespace;
       }

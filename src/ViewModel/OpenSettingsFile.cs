@@ -31,10 +31,11 @@ namespace VmWrapperExpress.ViewModel {
             if (!string.IsNullOrEmpty(fileName)) {
                 // Retrieve the settings and selections from the file on disk.
                 AppSettings s;
-                Stream openFileStream = File.Open(fileName, FileMode.Open);
-                var binaryFormatter = new BinaryFormatter();
-                s = (AppSettings)binaryFormatter.Deserialize(openFileStream);
-                openFileStream.Close();
+                using (Stream openFileStream = File.Open(fileName, FileMode.Open)) {
+                    var binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = new AppSettingsBinder();
+                    s = (AppSettings)binaryFormatter.Deserialize(openFileStream);
+                }
 
                 // Load the assembly into memory, creating a graph of spec objects from it.
                 AssemblyLoader.LoadAssembly(m_ViewModel, s.AssemblyPath);

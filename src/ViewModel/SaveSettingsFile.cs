@@ -65,11 +65,11 @@ namespace VmWrapperExpress.ViewModel {
 
          var settings = new AppSettings(m_ViewModel.DomainObject, m_ViewModel.WrapperClassNamespace);
 
-         // FileMode.Create truncates any existing file. The stream stays open if Serialize throws.
-         var stream = File.Open(filePath, FileMode.Create);
-         var formatter = new BinaryFormatter(); ;
-         formatter.Serialize(stream, settings);
-         stream.Close();
+         // FileMode.Create truncates any existing file.
+         using (var stream = File.Open(filePath, FileMode.Create)) {
+            var formatter = new BinaryFormatter(); ;
+            formatter.Serialize(stream, settings);
+         }
       }
 
       #endregion

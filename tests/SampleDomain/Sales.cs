@@ -13,6 +13,7 @@ namespace SampleDomain.Sales {
    public class Order {
       public int Number { get; set; }
       public decimal Total { get; set; }
+      public DateTime? ShippedOn { get; set; }
    }
 
    public class AddressDM {
@@ -21,6 +22,7 @@ namespace SampleDomain.Sales {
 
    public class Invoice {
       public AddressDM BillTo { get; set; }
+      public Dictionary<string, decimal> Charges { get; set; }
    }
 
    public class Marker {

@@ -33,5 +33,17 @@ namespace VmWrapperExpress.Tests {
          Assert.True(properties["LastOrder"].IsDomainClassType);
          Assert.False(properties["Since"].IsDomainClassType);
       }
+
+      [Fact]
+      public void OtherGenericsAreNotCollections() {
+         var viewModel = SampleAssembly.Load();
+         var shippedOn = SampleAssembly.Class(viewModel, "Order").Properties.Single(p => p.DomainObject.Name == "ShippedOn").DomainObject;
+         Assert.False(shippedOn.IsCollection);
+         Assert.Equal("Nullable<DateTime>", shippedOn.FriendlyType);
+
+         var charges = SampleAssembly.Class(viewModel, "Invoice").Properties.Single(p => p.DomainObject.Name == "Charges").DomainObject;
+         Assert.False(charges.IsCollection);
+         Assert.Equal("Dictionary`2[String,Decimal]", charges.FriendlyType);
+      }
    }
 }

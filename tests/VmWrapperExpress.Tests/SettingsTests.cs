@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using Xunit;
@@ -26,7 +28,7 @@ namespace VmWrapperExpress.Tests {
 
             AppSettings settings;
             using (var stream = File.Open(filePath, FileMode.Open)) {
-               settings = (AppSettings)new BinaryFormatter().Deserialize(stream);
+               settings = (AppSettings)new BinaryFormatter { Binder = new AppSettingsBinder() }.Deserialize(stream);
             }
 
             Assert.Equal(SampleAssembly.FilePath, settings.AssemblyPath);
@@ -35,6 +37,15 @@ namespace VmWrapperExpress.Tests {
                "property:Orders", "property:Number" }.OrderBy(s => s), settings.Selections.OrderBy(s => s));
          } finally {
             File.Delete(filePath);
+         }
+      }
+
+      [Fact]
+      public void AFileHoldingAnotherTypeIsRefused() {
+         using (var stream = new MemoryStream()) {
+            new BinaryFormatter().Serialize(stream, new Version(1, 2));
+            stream.Position = 0;
+            Assert.Throws<SerializationException>(() => new BinaryFormatter { Binder = new AppSettingsBinder() }.Deserialize(stream));
          }
       }
    }

@@ -360,7 +360,7 @@ namespace VMWrapper.Services
 				// Check if it's a ViewModel-wrappable domain class.
 				if(vmPropertyType.EndsWith("DM"))
 				{
-					int indexOf = vmPropertyType.Length - 3;
+					int indexOf = vmPropertyType.Length - 2;
 					vmPropertyType = vmPropertyType.Remove(indexOf);
 				}
 
