@@ -49,10 +49,8 @@ namespace VmWrapperExpress.DomainModel {
             }
 
             // Assign each class to its appropriate namespace.
-            NamespaceSpecDM tempNamespace = null;
             foreach (ClassSpecDM classSpecDM in classes) {
-                tempNamespace = namespaceDictionary[classSpecDM.Namespace];
-                tempNamespace.Classes.Add(classSpecDM);
+                namespaceDictionary[classSpecDM.Namespace].Classes.Add(classSpecDM);
             }
 
             // Remove any namespaces that didn't contain valid classes.

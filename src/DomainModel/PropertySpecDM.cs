@@ -94,9 +94,6 @@ namespace VmWrapperExpress.DomainModel {
             var collectionType = typeParts[0];
             var elementType = typeParts[1].Replace(">", string.Empty);
 
-            // The result of this call is overwritten two lines below.
-            typeForDisplay = GetCSharpType(typeForDisplay);
-
             collectionType = StripNamespace(collectionType);
             elementType = StripNamespace(elementType);
 

@@ -27,7 +27,7 @@ namespace VmWrapperExpress.ViewModel {
             bool hasASelectedClass = false;
             foreach (NamespaceSpecVM namespaceSpecVM in Namespaces) {
                 foreach (ClassSpecVM classSpecVM in namespaceSpecVM.Classes) {
-                    if (classSpecVM.IsSelected == true) {
+                    if (classSpecVM.IsSelected) {
                         hasASelectedClass = true;
                         break;
                     }

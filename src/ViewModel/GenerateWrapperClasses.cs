@@ -81,11 +81,7 @@ namespace VmWrapperExpress.ViewModel {
          var assemblyModel = m_ViewModel.DomainObject;
          WrapperClassGenerator.GenerateWrappers(assemblyModel, m_ViewModel.WrapperClassNamespace, folderPath);
 
-         var dialogCaption2 = "Task Complete";
-         var message2 = "Wrapper classes have been generated!";
-         var dialogButtons2 = MessageBoxButton.OK;
-         var messageIcon2 = MessageBoxImage.Asterisk;
-         MessageBox.Show(message2, dialogCaption2, dialogButtons2, messageIcon2);
+         MessageBox.Show("Wrapper classes have been generated!", "Task Complete", MessageBoxButton.OK, MessageBoxImage.Asterisk);
       }
 
       #endregion

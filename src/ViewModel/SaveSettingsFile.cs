@@ -67,7 +67,7 @@ namespace VmWrapperExpress.ViewModel {
 
          // FileMode.Create truncates any existing file.
          using (var stream = File.Open(filePath, FileMode.Create)) {
-            var formatter = new BinaryFormatter(); ;
+            var formatter = new BinaryFormatter();
             formatter.Serialize(stream, settings);
          }
       }
