@@ -27,13 +27,13 @@ namespace VmWrapperExpress.Utility {
 
          // Entries are stored as "kind:name" without qualification. Two classes or properties with
          // the same name in different namespaces produce duplicate entries.
-         foreach (var spacer in assemblyDM.Namespaces) {
-            if (spacer.IsSelected) {
-               var nameToSerialize = string.Format("namespace:{0}", spacer.Name);
+         foreach (var namespaceDM in assemblyDM.Namespaces) {
+            if (namespaceDM.IsSelected) {
+               var nameToSerialize = string.Format("namespace:{0}", namespaceDM.Name);
                Selections.Add(nameToSerialize);
             }
 
-            foreach (var cls in spacer.Classes) {
+            foreach (var cls in namespaceDM.Classes) {
                if (cls.IsSelected) {
                   var nameToSerialize = string.Format("class:{0}", cls.Name);
                   Selections.Add(nameToSerialize);

@@ -58,7 +58,7 @@ namespace VmWrapperExpress.ViewModel {
             switch (propertyToUpdate) {
                 case "AssemblySpecs":
                     break;
-                case "ViewModelNamespace":
+                case "WrapperClassNamespace":
                     break;
             }
         }

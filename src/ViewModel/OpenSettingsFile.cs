@@ -30,32 +30,32 @@ namespace VmWrapperExpress.ViewModel {
 
             if (!string.IsNullOrEmpty(fileName)) {
                 // Retrieve the settings and selections from the file on disk.
-                AppSettings s;
+                AppSettings settings;
                 using (Stream openFileStream = File.Open(fileName, FileMode.Open)) {
                     var binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Binder = new AppSettingsBinder();
-                    s = (AppSettings)binaryFormatter.Deserialize(openFileStream);
+                    settings = (AppSettings)binaryFormatter.Deserialize(openFileStream);
                 }
 
                 // Load the assembly into memory, creating a graph of spec objects from it.
-                AssemblyLoader.LoadAssembly(m_ViewModel, s.AssemblyPath);
+                AssemblyLoader.LoadAssembly(m_ViewModel, settings.AssemblyPath);
                 AssemblySpecDM assemblySpecDM = m_ViewModel.DomainObject; // A domain model representation of all an assembly's data.
-                m_ViewModel.WrapperClassNamespace = s.WrapperClassNamespace;
+                m_ViewModel.WrapperClassNamespace = settings.WrapperClassNamespace;
                 string key;
 
                 // Iterate through the object tree, setting the various selections upon each spec.
                 foreach (NamespaceSpecDM namespaceSpecDM in assemblySpecDM.Namespaces) {
                     key = string.Format("namespace:{0}", namespaceSpecDM.Name);
-                    namespaceSpecDM.IsSelected = s.Selections.Contains(key);
+                    namespaceSpecDM.IsSelected = settings.Selections.Contains(key);
 
                     // Traverse the object tree downward, setting the selections along the way.
                     foreach (var classSpecDM in namespaceSpecDM.Classes) {
                         key = string.Format("class:{0}", classSpecDM.Name);
-                        classSpecDM.IsSelected = s.Selections.Contains(key);
+                        classSpecDM.IsSelected = settings.Selections.Contains(key);
 
                         foreach (var propertySpecDM in classSpecDM.Properties) {
                             key = string.Format("property:{0}", propertySpecDM.Name);
-                            propertySpecDM.IsSelected = s.Selections.Contains(key);
+                            propertySpecDM.IsSelected = settings.Selections.Contains(key);
                         }
                     }
                 }
