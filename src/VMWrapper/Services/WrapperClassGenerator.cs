@@ -422,18 +422,15 @@ namespace VMWrapper.Services
 			
 			// Load ViewModel Base class template.
 			string viewModelBaseText = LoadTemplate("ViewModelBase.cs.template", templateDirectory);
-			string dKey = c_ViewModelBase;
-			m_Templates.Add(dKey, viewModelBaseText);
+			m_Templates.Add(c_ViewModelBase, viewModelBaseText);
 
 			// Load the VmWrapperBase class template.
 			string vmWrapperBaseText = LoadTemplate("VmWrapperBase.cs.template", templateDirectory);
-			dKey = c_VmWrapperBase;
-			m_Templates.Add(dKey, vmWrapperBaseText);
+			m_Templates.Add(c_VmWrapperBase, vmWrapperBaseText);
 
 			// Load the VmCollection class template.
 			string vmCollectionText = LoadTemplate("VmCollection.cs.template", templateDirectory);
-			dKey = c_VmCollection;
-			m_Templates.Add(dKey, vmCollectionText);
+			m_Templates.Add(c_VmCollection, vmCollectionText);
 
 			#endregion Template Init
 		}
